@@ -281,7 +281,7 @@ namespace GeneXus.Programs {
 		private string AV42DirectorioReportes ;
 		private string AV44fileName ;
 		private string AV43fileName2 ;
-		private string AV26errorMsg ;
+		private string AV26errorMsg = "" ;
 		private string A172EmpresaNomComercial ;
 		private string A174EmpresaCorreo ;
 		private string AV16EmpresaNomComercial ;
